@@ -109,7 +109,7 @@ namespace WindowsFormsApp1
         private Customer problemCustomer;
         private Timer ui;
         private DateTime end;
-        private static string CustomerString;
+        private static string CustomerString = "";
         private int totalOrders = 0;
 
         private ProblemsOrdersForm problemsOrders;
