@@ -25,9 +25,13 @@ namespace WindowsFormsApp1
         }
 
         // The simulation shows the form and fills it from its own thread: both are done on the form's.
+        // LogickForm shows it first only to make its handle and hides it at once; under X11 a window
+        // manager may map it after the hide, so that first show only makes the handle.
         protected override void SetVisibleCore(bool value)
         {
-            if (InvokeRequired)
+            if (value && !IsHandleCreated)
+                CreateHandle();
+            else if (InvokeRequired)
                 Invoke(new Action(() => SetVisibleCore(value)));
             else
                 base.SetVisibleCore(value);
