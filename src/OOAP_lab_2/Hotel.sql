@@ -21,19 +21,20 @@ CREATE TABLE Customers (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(50) NOT 
 -- state: 1 closed, 2 Booked, 3 Occupied (LogickForm.Order.OrdersType); an order is active while Booked or Occupied
 CREATE TABLE Orders (id INT AUTO_INCREMENT PRIMARY KEY, registrationDate DATETIME NOT NULL, exitDate DATETIME NOT NULL,
     state INT NOT NULL, room INT NOT NULL REFERENCES Rooms (id), customer INT NOT NULL REFERENCES Customers (id));
+CREATE VIEW ActiveOrders AS SELECT * FROM Orders WHERE state IN (2, 3);
 
 DELIMITER //
 CREATE PROCEDURE ActiveOrdersCount()
 BEGIN
     DECLARE result INT;
-    SELECT COUNT(*) INTO result FROM Orders o WHERE o.state IN (2, 3);
+    SELECT COUNT(*) INTO result FROM ActiveOrders;
     SELECT result;
 END //
 
 CREATE PROCEDURE ActiveCustomersCount()
 BEGIN
     DECLARE result INT;
-    SELECT COUNT(DISTINCT o.customer) INTO result FROM Orders o WHERE o.state IN (2, 3);
+    SELECT COUNT(DISTINCT o.customer) INTO result FROM ActiveOrders o;
     SELECT result;
 END //
 
@@ -41,21 +42,21 @@ END //
 CREATE PROCEDURE ClearRoomAtDate(IN CurentDate VARCHAR(10))
 BEGIN
     DECLARE day DATE DEFAULT STR_TO_DATE(CurentDate, '%c/%e/%Y');
-    SELECT CONCAT(c.sername, ' ', c.name), o.room FROM Orders o JOIN Customers c ON c.id = o.customer
-        WHERE o.state IN (2, 3) AND DATE(o.exitDate) <= day;
-    UPDATE Orders o SET o.state = 1 WHERE o.state IN (2, 3) AND DATE(o.exitDate) <= day;
+    SELECT CONCAT(c.sername, ' ', c.name), o.room FROM ActiveOrders o JOIN Customers c ON c.id = o.customer
+        WHERE DATE(o.exitDate) <= day;
+    UPDATE ActiveOrders o SET o.state = 1 WHERE DATE(o.exitDate) <= day;
 END //
 
 CREATE PROCEDURE GetAllFreeRoomsOfType(IN TypeOfRoom INT)
 BEGIN
     SELECT r.id FROM Rooms r WHERE r.type = TypeOfRoom
-        AND NOT EXISTS (SELECT 1 FROM Orders o WHERE o.room = r.id AND o.state IN (2, 3)) ORDER BY RAND();
+        AND NOT EXISTS (SELECT 1 FROM ActiveOrders o WHERE o.room = r.id) ORDER BY RAND();
 END //
 
 -- every room with its type and whether it is free, for the main window
 CREATE PROCEDURE GetRooms()
 BEGIN
-    SELECT r.id, t.name, IF(EXISTS (SELECT 1 FROM Orders o WHERE o.room = r.id AND o.state IN (2, 3)), 'Busy', 'Free')
+    SELECT r.id, t.name, IF(EXISTS (SELECT 1 FROM ActiveOrders o WHERE o.room = r.id), 'Busy', 'Free')
         FROM Rooms r JOIN RoomTypes t ON t.id = r.type ORDER BY r.id;
 END //
 
