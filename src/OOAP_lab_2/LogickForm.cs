@@ -87,7 +87,7 @@ namespace WindowsFormsApp1
                 Random r = new Random();
                 var temp = r.Next(1, 6) ;
                 roomType = (RoomType)(temp == 2 ? temp + 1 : temp);
-                ordersType = (OrdersType)(r.Next(2, 4) == 2 ? 2 : 3);
+                ordersType = r.Next(2, 4) == 2 ? OrdersType.Booked : OrdersType.Occupied;
                 Begin = curDate;
                 End = Begin.AddDays(r.Next(1,20));
                 Price = (End - Begin).Days * GetRoomPrice((int)roomType);
@@ -321,8 +321,7 @@ namespace WindowsFormsApp1
                     problemOrder = newOrder;
                     if (UpdateData())
                     {
-                        Customer newCustomer = MakeCustomer();
-                        problemCustomer = newCustomer;
+                        problemCustomer = MakeCustomer();
 
                         lock(problemsOrders)
                         {
@@ -450,7 +449,7 @@ namespace WindowsFormsApp1
             oWord.Visible = false;
 
             var oDocuments = oWord.Documents;
-            object templatePath = System.Windows.Forms.Application.StartupPath.ToString() + @"/Template.docx";
+            object templatePath = System.Windows.Forms.Application.StartupPath + @"/Template.docx";
             var oDoc = oDocuments.Open(
                 ref templatePath,
                 Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value,
@@ -461,7 +460,7 @@ namespace WindowsFormsApp1
             ReplaceWordStub("{Клиенты до}", counts[1].ToString(), oDoc);
             ReplaceWordStub("{новые клиенты}", CustomerString, oDoc);
 
-            var items = ((ListView)ui.getLogList()).Items;
+            var items = ui.getLogList().Items;
             string result = "";
 
             foreach (ListViewItem item in items)
