@@ -40,12 +40,12 @@ namespace WindowsFormsApp1
             public DateTime dateOfBirth;
             public string pasportNumber = "";
 
-            public Customer(string name, string sername, string patronymic, string pastortNumber, DateTime date)
+            public Customer(string name, string sername, string patronymic, string pasportNumber, DateTime date)
             {
                 this.name = name;
                 this.sername = sername;
                 this.patronymic = patronymic;
-                this.pasportNumber = pastortNumber;
+                this.pasportNumber = pasportNumber;
                 this.dateOfBirth = date;
             }
 
@@ -85,8 +85,8 @@ namespace WindowsFormsApp1
             public Order(DateTime curDate)
             {
                 Random r = new Random();
-                var temp = r.Next(1, 6) ;
-                roomType = (RoomType)(temp == 2 ? temp + 1 : temp);
+                var type = r.Next(1, 6) ;
+                roomType = (RoomType)(type == 2 ? type + 1 : type);
                 ordersType = r.Next(2, 4) == 2 ? OrdersType.Booked : OrdersType.Occupied;
                 Begin = curDate;
                 End = Begin.AddDays(r.Next(1,20));
@@ -512,18 +512,18 @@ namespace WindowsFormsApp1
 
                 for (int i = 0; i < n; i++)
                 {
-                    string temp = "";
+                    string part = "";
                     if (text.Length != 0)
                     {
                         foreach (char c in text.Take(text.Length / 255 != 0 ? 255 : text.Length))
-                            temp += c;
+                            part += c;
 
-                        Console.Write(temp);
+                        Console.Write(part);
                         text = text.Remove(0, text.Length / 255 != 0 ? 255 : text.Length);
                     }
 
                     range.Find.ClearFormatting();
-                    range.Find.Execute(FindText: stubs[i], ReplaceWith: temp);
+                    range.Find.Execute(FindText: stubs[i], ReplaceWith: part);
                     range = document.Content;
                 }
             }
